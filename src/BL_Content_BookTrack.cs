@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Bmob.Examples;
 using EasyAR;
 using LitJson;
 using UnityEngine;
@@ -172,6 +171,7 @@ public class BL_Content_BookTrack : MonoBehaviour
         if (GameManage._instance.BL_viewSwitch == BL_ViewSwitch.open_pinghu)
         {
             loadingSlider = GameObject.Find("LoadingSlider");
+            loadingNum = GameObject.Find("LoadingNum").GetComponent<Text>();
         }
 
         // The yields between steps spread parsing and download requests over several frames, which
@@ -272,7 +272,7 @@ public class BL_Content_BookTrack : MonoBehaviour
 
     private IEnumerator ConvertTargetPic(int bookId)
     {
-        if (!File.Exists(Application.persistentDataPath + "/ImageOnline/" + bookId + ".jpg"))
+        if (File.Exists(Application.persistentDataPath + "/ImageOnline/" + bookId + ".jpg"))
         {
             using (
                 UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(
@@ -304,15 +304,13 @@ public class BL_Content_BookTrack : MonoBehaviour
                         t2dConvert.EncodeToJPG()
                     );
 
-                    downCount++;
                     OnLoadTarget(bookId);
                 }
             }
         }
         else
         {
-            // A cover file that already exists is counted and registered without conversion.
-            downCount++;
+            // A missing cover is registered as it is, without conversion.
             OnLoadTarget(bookId);
             Debug.Log("加载成功3");
         }
@@ -526,13 +524,12 @@ public class BL_Content_BookTrack : MonoBehaviour
         //redis模式
         if (GameManage._instance.BL_targetDown == BL_TargetDown.redis)
         {
-            // downCount is incremented and then compared with its postfix value, after which it is
-            // decremented again.
+            // downCount counts each cover once, so the targets are created after the last one.
             downCount++;
             Debug.Log(totalCount + downCount);
 
             //封面全部缓存后执行
-            if (totalCount == downCount--)
+            if (totalCount == downCount)
             {
                 Debug.Log("加载成功1");
                 Resources.UnloadUnusedAssets();
@@ -835,10 +832,10 @@ public class BL_Content_BookTrack : MonoBehaviour
         string PicBookLoadContent
     )
     {
-        // The count drops by two in total, once here and once by the postfix in the log, so audio
-        // starts at page index count-2; for example 5 pages start audio at i=3 and pass 4 on.
+        // The count drops by one, so audio starts at the last page index; for example 5 pages
+        // start audio at i=4 and pass 5 on.
         picBookCount--;
-        DebugWrite.Log(picBookCount-- + "加载的场景" + i);
+        DebugWrite.Log(picBookCount + "加载的场景" + i);
         if (i == picBookCount)
         {
             t++;
@@ -904,7 +901,7 @@ public class BL_Content_BookTrack : MonoBehaviour
             // The prefab is loaded from Resources and instantiated for the active device mode.
             GameObject PicBookLoad2 = (GameObject)
                 Resources.Load("LoadingScene/GameManage_Robot");
-            Instantiate(PicBookLoad2);
+            PicBookLoad2 = Instantiate(PicBookLoad2);
 
             PicBookLoad2.GetComponent<BL_BookPro>().enabled = true;
             PicBookLoad2.GetComponent<BL_Content_2>().enabled = true;
@@ -912,7 +909,7 @@ public class BL_Content_BookTrack : MonoBehaviour
         if (GameManage._instance.BL_phoneSwitch == BL_PhonePicBook.phone)
         {
             GameObject PicBookLoad4 = (GameObject)Resources.Load("LoadingScene/GameManage2");
-            Instantiate(PicBookLoad4);
+            PicBookLoad4 = Instantiate(PicBookLoad4);
 
             PicBookLoad4.GetComponent<BL_BookPro>().enabled = true;
             PicBookLoad4.GetComponent<BL_Content_2>().enabled = true;
