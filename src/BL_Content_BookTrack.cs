@@ -479,6 +479,7 @@ public class BL_Content_BookTrack : MonoBehaviour
         if (
             GameManage._instance.BL_targetDown == BL_TargetDown.checkFileName
             && GameManage._instance.BL_phoneSwitch == BL_PhonePicBook.phone
+            && GameManage._instance.BL_picBookOL == BL_OnlineLocalSwitch.onlinePicBook
         )
         {
             // The postfix increment compares before incrementing, so a match needs bookId equal to

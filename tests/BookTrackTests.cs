@@ -179,19 +179,21 @@ public class BookTrackTests : IDisposable
         AssertRegisteredOnce(2, "ImageTracker-1");
     }
 
-    private void OfflineStart()
+    private void OfflineStart(string device = "robot")
     {
         Catalogue(2, 2);
         Directory.CreateDirectory(dir + "/ImageOnline");
         File.Copy(dir + "/web/c1.jpg", dir + "/ImageOnline/1.jpg");
         File.Copy(dir + "/web/c2.jpg", dir + "/ImageOnline/2.jpg");
-        Start("BL_picBookOL=localPicBook");
+        Start("BL_picBookOL=localPicBook", "BL_phoneSwitch=" + device);
     }
 
-    [Fact]
-    public void OfflineStartRegistersTheCoversOnDisk()
+    [Theory]
+    [InlineData("robot")]
+    [InlineData("phone")]
+    public void OfflineStartRegistersTheCoversOnDisk(string device)
     {
-        OfflineStart();
+        OfflineStart(device);
 
         AssertRegisteredOnce(2, "ImageTracker-1");
         Assert.False(Ui("LocalText").activeSelf || Ui("FaceBackground").activeSelf);
