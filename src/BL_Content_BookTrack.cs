@@ -30,7 +30,7 @@ public class BL_Content_BookTrack : MonoBehaviour
     private string ImageHotLoad;
 
     public int totalCount;
-    public static int t;
+    public static int picBookLoadCount;
 
     private int downCount = 0;
 
@@ -52,7 +52,7 @@ public class BL_Content_BookTrack : MonoBehaviour
 
     private List<int> listTargetPic = new List<int>();
 
-    private int x = -1;
+    private int targetPicIndex = -1;
 
     void Awake()
     {
@@ -367,11 +367,11 @@ public class BL_Content_BookTrack : MonoBehaviour
 
         #region 不知道为啥+++-++导致无法读取
 
-        // x counts calls, and reaching totalCount saves the count that OnLoadJsonData compares on
-        // the next start.
-        x++;
+        // targetPicIndex counts calls, and reaching totalCount saves the count that OnLoadJsonData
+        // compares on the next start.
+        targetPicIndex++;
 
-        listTargetPic.Add(x);
+        listTargetPic.Add(targetPicIndex);
 
         if (listTargetPic.Count == totalCount)
         {
@@ -570,7 +570,7 @@ public class BL_Content_BookTrack : MonoBehaviour
 
     public void TargetConfigBlarTrue()
     {
-        ImageTrackerBehaviour robotImageTracker2 = null; //对象池
+        ImageTrackerBehaviour robotImageTracker = null; //对象池
 
         foreach (
             ImageTrackerBehaviour trackerBehaviour
@@ -582,7 +582,7 @@ public class BL_Content_BookTrack : MonoBehaviour
                 && trackerBehaviour.name == "ImageTracker-1"
             )
             {
-                robotImageTracker2 = trackerBehaviour;
+                robotImageTracker = trackerBehaviour;
             }
 
             if (
@@ -590,7 +590,7 @@ public class BL_Content_BookTrack : MonoBehaviour
                 && trackerBehaviour.name == "ImageTracker-2"
             )
             {
-                robotImageTracker2 = trackerBehaviour;
+                robotImageTracker = trackerBehaviour;
             }
 
             if (
@@ -598,16 +598,16 @@ public class BL_Content_BookTrack : MonoBehaviour
                 && trackerBehaviour.name == "ImageTracker-3"
             )
             {
-                robotImageTracker2 = trackerBehaviour;
+                robotImageTracker = trackerBehaviour;
             }
         }
 
-        if (!robotImageTracker2)
+        if (!robotImageTracker)
         {
             return;
         }
 
-        robotImageTracker2.SimultaneousNum = 1;
+        robotImageTracker.SimultaneousNum = 1;
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
 
@@ -620,7 +620,7 @@ public class BL_Content_BookTrack : MonoBehaviour
 
             CreateTarget("namecard" + picBookId, out targetBehaviour);
 
-            targetBehaviour.Bind(robotImageTracker2);
+            targetBehaviour.Bind(robotImageTracker);
 
             //加载本地路径
             targetBehaviour.SetupWithImage(
@@ -738,11 +738,11 @@ public class BL_Content_BookTrack : MonoBehaviour
     {
         //绘本ID
         int pageValue = 0;
-        int picBookIdCount = int.Parse(BL_Json_Manager.PicBook_Results("results", i, "id"));
+        int picBookId = int.Parse(BL_Json_Manager.PicBook_Results("results", i, "id"));
 
         // These globals carry the current book id and index, which later feed the content path and
         // the same-book check in BL_OnTrack_Book.
-        GameManage.picBookCountNum = picBookIdCount;
+        GameManage.picBookCountNum = picBookId;
         GameManage.PicBookTargetNum = i;
 
         DebugWrite.Log("检测到已知绘本,进行加载" + GameManage.picBookCountNum + "I的数值" + i);
@@ -839,7 +839,7 @@ public class BL_Content_BookTrack : MonoBehaviour
         DebugWrite.Log(picBookCount + "加载的场景" + i);
         if (i == picBookCount)
         {
-            t++;
+            picBookLoadCount++;
 
             DebugWrite.Log("不能重复加载场景");
 
@@ -900,20 +900,20 @@ public class BL_Content_BookTrack : MonoBehaviour
         if (GameManage._instance.BL_phoneSwitch == BL_PhonePicBook.robot)
         {
             // The prefab is loaded from Resources and instantiated for the active device mode.
-            GameObject PicBookLoad2 = (GameObject)
+            GameObject PicBookLoad = (GameObject)
                 Resources.Load("LoadingScene/GameManage_Robot");
-            PicBookLoad2 = Instantiate(PicBookLoad2);
+            PicBookLoad = Instantiate(PicBookLoad);
 
-            PicBookLoad2.GetComponent<BL_BookPro>().enabled = true;
-            PicBookLoad2.GetComponent<BL_Content_2>().enabled = true;
+            PicBookLoad.GetComponent<BL_BookPro>().enabled = true;
+            PicBookLoad.GetComponent<BL_Content_2>().enabled = true;
         }
         if (GameManage._instance.BL_phoneSwitch == BL_PhonePicBook.phone)
         {
-            GameObject PicBookLoad4 = (GameObject)Resources.Load("LoadingScene/GameManage2");
-            PicBookLoad4 = Instantiate(PicBookLoad4);
+            GameObject PicBookLoad = (GameObject)Resources.Load("LoadingScene/GameManage2");
+            PicBookLoad = Instantiate(PicBookLoad);
 
-            PicBookLoad4.GetComponent<BL_BookPro>().enabled = true;
-            PicBookLoad4.GetComponent<BL_Content_2>().enabled = true;
+            PicBookLoad.GetComponent<BL_BookPro>().enabled = true;
+            PicBookLoad.GetComponent<BL_Content_2>().enabled = true;
         }
     }
 
