@@ -112,10 +112,9 @@ public class BL_Content_BookTrack : MonoBehaviour
                 Debug.Log("有文件夹");
                 // Start passes the total count as the bookId, which is the value the local-mode
                 // branch of OnLoadTarget waits for.
-                int total = BL_Json_Manager.PicBook_Data("data", "totalCount");
-                totalCount = total;
-                Debug.Log(total + "-=-=-=-laji");
-                OnLoadTarget(total);
+                totalCount = BL_Json_Manager.PicBook_Data("data", "totalCount");
+                Debug.Log(totalCount + "-=-=-=-laji");
+                OnLoadTarget(totalCount);
             }
         }
         if (GameManage._instance.BL_picBookOL == BL_OnlineLocalSwitch.onlinePicBook)
@@ -188,14 +187,9 @@ public class BL_Content_BookTrack : MonoBehaviour
             {
                 loadingNum.text = string.Format("绘本加载进度:{0,1}", i, totalCount);
 
-                float NumValue = i;
-                float Num = totalCount;
-
                 if (GameManage._instance.BL_viewSwitch == BL_ViewSwitch.open_pinghu)
                 {
-                    // Multiplying by 100 and dividing by 100 leaves the plain ratio, a slider
-                    // value from 0 to 1; for example i=3 with totalCount=10 gives 0.3.
-                    loadingSlider.GetComponent<Slider>().value = ((NumValue / Num) * 100) / 100;
+                    loadingSlider.GetComponent<Slider>().value = (float)i / totalCount;
                 }
             }
 
@@ -376,9 +370,6 @@ public class BL_Content_BookTrack : MonoBehaviour
         if (listTargetPic.Count == totalCount)
         {
             //保存链接数量到本地map
-            string Image_Hot_Text = totalCount.ToString();
-            byte[] data = System.Text.UTF8Encoding.UTF8.GetBytes(Image_Hot_Text);
-
             Debug.Log("已获取全部封面" + totalCount);
             DownTool._Instance.Save<int>(
                 Application.persistentDataPath + "/config.blar",
@@ -482,9 +473,7 @@ public class BL_Content_BookTrack : MonoBehaviour
             && GameManage._instance.BL_picBookOL == BL_OnlineLocalSwitch.onlinePicBook
         )
         {
-            // The postfix increment compares before incrementing, so a match needs bookId equal to
-            // totalCount.
-            if (totalCount == bookId++)
+            if (totalCount == bookId)
             {
                 Debug.Log("加载成功1");
                 Resources.UnloadUnusedAssets();
@@ -767,9 +756,8 @@ public class BL_Content_BookTrack : MonoBehaviour
 
             DebugWrite.Log("获取绘本图片路径" + picBookDetailImg);
 
-            string picBookDetailMp3;
             // The audio URL is read per book, so every page receives the same audio path.
-            picBookDetailMp3 = BL_Json_Manager.PicBook_Results("results", i, "url");
+            string picBookDetailMp3 = BL_Json_Manager.PicBook_Results("results", i, "url");
             //内容页地址
             DebugWrite.Log("获取绘本音频路径" + picBookDetailMp3);
 

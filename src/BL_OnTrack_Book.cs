@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using EasyAR;
 using LitJson;
 using UnityEngine;
@@ -157,9 +156,6 @@ public class BL_OnTrack_Book : ImageTargetBehaviour
             BL_Audio_All_Controller._instance.stopAudio = int.Parse(startPage);
             return;
         }
-
-        List<string> listFloat = new List<string>();
-        listFloat.Add(Target.Name);
 
         //绘本加载
         if (GameManage._instance.BL_picBookOL == BL_OnlineLocalSwitch.onlinePicBook)
